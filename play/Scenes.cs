@@ -15,6 +15,7 @@ public static class Scenes
     public static CarControl Run;
     public static Text EndText;
     public static Camera Camera;
+    public static Bonus[] Pickups;
 
     static GameObject Make(string name, string tag = "Untagged", GameObject parent = null)
     {
@@ -147,16 +148,18 @@ public static class Scenes
         ground.AddComponent<visibleCollider>();
         var coins = Blanks<Sprite>("Coin", 5);
         var clips = Blanks<AudioClip>("Pickup", 2);
-        foreach (var (x, y, type) in new[] { (20, 0, 1), (40, 0, 0), (60, 6, 1), (80, 0, 1), (120, 0, 0), (160, 0, 1) })
+        var track = new[] { (20, 0, 1), (40, 0, 0), (60, 6, 1), (80, 0, 1), (120, 0, 0), (160, 0, 1) };
+        Pickups = new Bonus[track.Length];
+        for (int i = 0; i < track.Length; i++)
         {
-            var pickup = Make(type == 0 ? "Fuel" : "Coin");
-            pickup.transform.position = new Vector3(x, y);
+            var pickup = Make(track[i].Item3 == 0 ? "Fuel" : "Coin");
+            pickup.transform.position = new Vector3(track[i].Item1, track[i].Item2);
             pickup.AddComponent<SpriteRenderer>();
             pickup.AddComponent<CircleCollider2D>().isTrigger = true;
-            var bonus = pickup.AddComponent<Bonus>();
-            bonus.type = type;
-            bonus.coins = coins;
-            bonus.clip = clips;
+            Pickups[i] = pickup.AddComponent<Bonus>();
+            Pickups[i].type = track[i].Item3;
+            Pickups[i].coins = coins;
+            Pickups[i].clip = clips;
         }
 
         var ads = Make("Ads").AddComponent<Ads>();
