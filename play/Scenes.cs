@@ -143,7 +143,8 @@ public static class Scenes
         background.AddComponent<Background>().Images = Blanks<Sprite>("Level", 3);
 
         var ground = Make("Ground", "ground");
-        ground.AddComponent<EdgeCollider2D>().points = new[] { new Vector2(-50, -1), new Vector2(100, 2), new Vector2(250, -1), new Vector2(500, 1) };
+        ground.transform.position = new Vector3(0, -1);
+        ground.AddComponent<EdgeCollider2D>().points = new[] { new Vector2(-50, 0), new Vector2(100, 3), new Vector2(250, 0), new Vector2(500, 2) };
         ground.AddComponent<LineRenderer>();
         ground.AddComponent<visibleCollider>();
         var coins = Blanks<Sprite>("Coin", 5);
