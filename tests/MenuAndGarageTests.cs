@@ -58,6 +58,7 @@ public class MenuAndGarageTests : PlayTest
         PlayerPrefs.SetInt("Coins", 1234);
         Start("tap play");
         Assert.Contains("panel cars | coins 1234", Program.Screen());
+        Assert.False(GameMenuState.NGMS.LvlSelect.activeSelf || GameMenuState.NGMS.Shop.activeSelf);
         Do("tap levels");
         Assert.Contains("panel levels", Program.Screen());
         Do("tap shop");

@@ -124,11 +124,14 @@ public class RunTests : PlayTest
     {
         PlayerPrefs.SetFloat("recordGame", record);
         StartRun();
-        Do("press accel", "wait 120");
+        Do("press accel", "air", "turn -360", "wait 100", "back", "wait 80", "land");
         Scenes.Run.Car.transform.position += new Vector3(jump, 0);
         Do("press brake", "wait 800");
         var distance = PlayerPrefs.GetFloat("TotalDistance", 0);
-        Assert.InRange(distance, 15 + jump, 20 + jump);
+        Assert.InRange(distance, 20 + jump, 30 + jump);
+        Assert.InRange(PlayerPrefs.GetFloat("TotalAirtime", 0), 10, 15);
+        Assert.InRange(PlayerPrefs.GetFloat("TotalWheelie", 0), 8, 15);
+        Assert.Equal(1, PlayerPrefs.GetInt("TotalFlips", 0));
         Assert.Equal(verdict, Scenes.EndText.text);
         Assert.StartsWith(label + Mathf.Floor(distance), Scenes.Run.RecordLabel.text);
         Assert.Equal(record == 0, Scenes.Run.RecordLabel.gameObject.activeSelf);
