@@ -45,10 +45,10 @@ public static class Program
                 Advertisement.viewer = words[1] == "skip" ? ShowResult.Skipped : words[1] == "fail" ? ShowResult.Failed : ShowResult.Finished;
                 break;
             case "press":
+                (words[1] == "accel" ? (Action)Scenes.Run.AccelBtnDown : Scenes.Run.BrakeBtnDown)();
+                break;
             case "release":
-                var pedals = words[0] == "press" ? words[1] == "accel" ? (Action)Scenes.Run.AccelBtnDown : Scenes.Run.BrakeBtnDown
-                    : words[1] == "accel" ? (Action)Scenes.Run.AccelBtnUp : Scenes.Run.BrakeBtnUp;
-                pedals();
+                (words[1] == "accel" ? (Action)Scenes.Run.AccelBtnUp : Scenes.Run.BrakeBtnUp)();
                 break;
             case "air":
             case "land":
@@ -76,7 +76,7 @@ public static class Program
         switch (Application.loadedLevelName)
         {
             case "Menu":
-                var lit = Enumerable.Range(0, 32).Where(i => Scenes.MainMenu.achievs[i].color.b == 5 / 255f);
+                var lit = Enumerable.Range(0, 32).Where(i => Scenes.MainMenu.achievs[i].color.Equals((Color)new Color32(236, 135, 5, 255)));
                 return screen + " achievements lit: " + string.Join(" ", lit) + " | panel " + (Scenes.MainMenu.achievementsDisplay.activeSelf ? "open" : "closed")
                     + " | play " + (Scenes.MainMenu.Play.interactable ? "on" : "off");
             case "Garage":

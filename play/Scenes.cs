@@ -83,7 +83,7 @@ public static class Scenes
                 Locks[level].playBtn = play.gameObject.AddComponent<Image>();
                 Locks[level].linkedText = Make("Label", parent: play.gameObject).AddComponent<Text>();
                 Locks[level].linkedText.text = "Level " + level;
-                Buttons[buy.gameObject.name] = (buy, Locks[level].Pressed);
+                Buttons["buy" + level] = (buy, Locks[level].Pressed);
             }
         }
         MakeButton("reward", Make("RewardedAds").AddComponent<RewardedAds>().ShowRewardedAd);
