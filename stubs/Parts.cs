@@ -169,9 +169,12 @@ namespace UnityEngine
                     var rim = -driven.motor.motorSpeed * MathF.PI / 180 * driven.connectedBody.GetComponent<CircleCollider2D>().radius;
                     body.transform.position += new Vector3(rim * deltaTime, 0);
                 }
-                var turn = Math.Clamp(turns.GetValueOrDefault(body), -TurnPerFrame, TurnPerFrame);
-                turns[body] = turns.GetValueOrDefault(body) - turn;
-                body.transform.eulerAngles += new Vector3(0, 0, turn);
+                if (turns.TryGetValue(body, out var pending))
+                {
+                    var turn = Math.Clamp(pending, -TurnPerFrame, TurnPerFrame);
+                    turns[body] = pending - turn;
+                    body.transform.eulerAngles += new Vector3(0, 0, turn);
+                }
 
                 var hit = new Collision2D { collider = ground };
                 foreach (var wheel in joints.Select(j => j.connectedBody.gameObject))
