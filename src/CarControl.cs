@@ -483,7 +483,7 @@ public class CarControl : MonoBehaviour
                     }
 
                     flips = 0;
-                    WindupRotation = Car.transform.eulerAngles.z;
+                    WindupRotation = 0;
                 }
                 else
                 {
@@ -498,7 +498,7 @@ public class CarControl : MonoBehaviour
                         ComboMessage((int)((-flips)) * (int)(-flips) * 100, "Backflip");
                     }
                     flips = 0;
-                    WindupRotation = Car.transform.eulerAngles.z;
+                    WindupRotation = 0;
                 }
 
                 flips = 0;

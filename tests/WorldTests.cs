@@ -65,6 +65,16 @@ public class WorldTests : PlayTest
         Assert.Equal(0, Scenes.Run.Combo.color.a);
     }
 
+    [Theory]
+    [InlineData(-370)]
+    [InlineData(710)]
+    public void EachLandedFlipCountsTheNextFromZero(float turn)
+    {
+        StartRun();
+        Do("air", "turn " + turn, "wait 160", "land", "air", "turn -10", "wait 10", "land", "wait 1");
+        Assert.Equal("100", Scenes.Run.CoinCount.text);
+    }
+
     [Fact]
     public void PickupsAreTakenInARunAndLeftBehind()
     {
