@@ -34,7 +34,7 @@ public class CarControl : MonoBehaviour
         RecordLabel = GameObject.FindGameObjectWithTag("RecordLabel").GetComponent<Text>();
 
         //Store currently selected car.
-        carModel = PlayerPrefs.GetInt("ChosenCar".ToString(), 0);
+        carModel = PlayerPrefs.GetInt("ChosenCar", 0);
         Car = Instantiate(Cars[carModel], transform.position, Cars[carModel].transform.rotation) as GameObject;
         Car.transform.parent = gameObject.transform;
 
@@ -51,8 +51,8 @@ public class CarControl : MonoBehaviour
         LowPoint[0] = GameObject.FindGameObjectWithTag("LP1");
         LowPoint[1] = GameObject.FindGameObjectWithTag("LP2");
 
-        record = PlayerPrefs.GetFloat("record" + Application.loadedLevelName.ToString(), 0);
-        charModel = PlayerPrefs.GetInt("ChosenChar".ToString(), 0);
+        record = PlayerPrefs.GetFloat("record" + Application.loadedLevelName, 0);
+        charModel = PlayerPrefs.GetInt("ChosenChar", 0);
 
         upgradeLevels[0] = PlayerPrefs.GetInt("4WD" + carModel.ToString(), 0);
         upgradeLevels[1] = PlayerPrefs.GetInt("Engine" + carModel.ToString(), 0);
@@ -555,7 +555,7 @@ public class CarControl : MonoBehaviour
             levelScore += (int)(distMem / 25);
             PlayerPrefs.SetInt("TotalMoney", PlayerPrefs.GetInt("TotalMoney", 0) + levelScore);
 
-            PlayerPrefs.SetFloat("record" + Application.loadedLevelName.ToString(),
+            PlayerPrefs.SetFloat("record" + Application.loadedLevelName,
                 Mathf.Max(record, distMem));
 
             var coins = PlayerPrefs.GetInt("Coins",0);
