@@ -394,7 +394,7 @@ public class CarControl : MonoBehaviour
 
         flips = WindupRotation / 360;
 
-        if (((contactBack && !contactFront) || (!contactBack && contactFront)) == true)
+        if ((contactBack && !contactFront) || (!contactBack && contactFront))
         {
             if (airtime != 0)
             {
@@ -471,7 +471,7 @@ public class CarControl : MonoBehaviour
             {
                 if (((int)flips) > 0)
                 {
-                    levelScore += ((int)(flips)) * 100;
+                    levelScore += (int)flips * 100;
                     frontflips += 1;
                     if (flips > 1)
                     {
@@ -487,15 +487,15 @@ public class CarControl : MonoBehaviour
                 }
                 else
                 {
-                    levelScore += (int)((-flips)) * 100;
+                    levelScore += (int)(-flips) * 100;
                     backflips += 1;
                     if (-flips > 1)
                     {
-                        ComboMessage((int)((-flips)) * (int)(-flips) * 100, "Backflip x" + ((int)((-flips))).ToString());
+                        ComboMessage((int)(-flips) * (int)(-flips) * 100, "Backflip x" + ((int)(-flips)).ToString());
                     }
                     else
                     {
-                        ComboMessage((int)((-flips)) * (int)(-flips) * 100, "Backflip");
+                        ComboMessage((int)(-flips) * (int)(-flips) * 100, "Backflip");
                     }
                     flips = 0;
                     WindupRotation = 0;
