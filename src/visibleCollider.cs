@@ -17,7 +17,7 @@ public class visibleCollider : MonoBehaviour {
 
     void SetLine()
     {
-        Vector3[] pp = new Vector3[points.GetLength(0)];
+        Vector3[] pp = new Vector3[points.Length];
         int i = 0;
         foreach (Vector2 point in points)
         {
